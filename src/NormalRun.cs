@@ -300,7 +300,7 @@ public class NormalRun : BaseWindow
     /// choice is offered at a time.
     /// </summary>
     [AddListenerEvent]
-    private void SetGasHighLightState(bool isOn)
+    public void SetGasHighLightState(bool isOn)
     {
         if (isOn)
         {
@@ -314,7 +314,7 @@ public class NormalRun : BaseWindow
     }
 
     [AddListenerEvent]
-    private void SetWaterHighLightState(bool isOn)
+    public void SetWaterHighLightState(bool isOn)
     {
         waterHotCoroutine = StartCoroutine(SetWaterHotHighLightTask(isOn));
         DisPlayObj(isOn, _enterWaterPressableButtonHoloLens2.gameObject);

@@ -37,7 +37,7 @@ public class NormalRunSceneComponent:SceneComponent
     }
 
     [AddListenerEvent]
-    private void EnterGas1()
+    public void EnterGas1()
     {
         DisplayEntity(true,"tx4", "tx10_1", "tx10_2");
         // AddTask's second argument is the delay in seconds from this call. The gas steps appear
@@ -55,7 +55,7 @@ public class NormalRunSceneComponent:SceneComponent
     }
 
     [AddListenerEvent]
-    private void EnterWater1()
+    public void EnterWater1()
     {
         DisplayEntity(true,"tx1", "tx11_1 (2)");
         GetEntity<Animator>("tx1_1").Play("3 1");
@@ -78,7 +78,7 @@ public class NormalRunSceneComponent:SceneComponent
     }
 
     [AddListenerEvent]
-    private void OnEnd()
+    public void OnEnd()
     {
         // Hides every model the sequences can show. Some names appear twice, which has no further
         // effect.
