@@ -132,7 +132,7 @@ public class NormalRun : BaseWindow
 
     private void OnEnterGasExit()
     {
-        DisPlayObj(false, _enterGasClickHint);
+        DisPlayObj(false, _enterGasSelect);
         DisPlayObj(true, _enterGasNoSelect);
         // Losing focus restarts the blinking.
         gasHotCoroutine = StartCoroutine(SetGasHotHighLightTask(true));

@@ -126,4 +126,16 @@ public class JobTests
         Engine.Play(0.25f);
         Assert.True(Shown("tx4"));
     }
+
+    [Fact]
+    public void HoverStopsTheBlinkingAndLeavingRestoresThePlainLookAndRestartsIt()
+    {
+        Input("focus", "EnterGas");
+        Engine.Play(1);
+        Assert.True(Shown("EnterGasSelect") && !Shown("EnterGasClickHint"));
+        Input("unfocus", "EnterGas");
+        Assert.True(!Shown("EnterGasSelect") && Shown("EnterGasNoSelect"));
+        Engine.Play(0.25f);
+        Assert.True(Shown("EnterGasClickHint"));
+    }
 }
