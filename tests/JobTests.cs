@@ -100,7 +100,8 @@ public class JobTests
 
         Host.Find("DeviceRun").GetComponent<DeviceRun>().ShowView(typeof(NormalRun));
         Input("press", "Return");
-        Assert.Equal(1, Plays("ButtonPressAudio"));
+        Input("press", "EnterGas");
+        Assert.Equal(2, Plays("ButtonPressAudio"));
     }
 
     [Fact]
