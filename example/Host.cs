@@ -17,7 +17,7 @@ public static class Host
     static HashSet<string> seen = new();
 
     /// <summary>Loads the scene in place of the one loaded before, and starts it.</summary>
-    public static GameObject Load()
+    public static void Load()
     {
         Root?.SetActive(false);
         Root = new GameObject("NormalRunStep");
@@ -53,7 +53,6 @@ public static class Host
 
         Root.AddComponent<ListenerFrameComponent>();
         Engine.Play(0);
-        return Root;
     }
 
     static GameObject Make(string name, Transform parent, bool shown)
