@@ -125,9 +125,9 @@ public class NormalRun : BaseWindow
     {
         DisPlayObj(false, _enterGasClickHint);
         DisPlayObj(true, _enterGasSelect);
-        DisPlayObj(false, _enterGasNoSelect);
         // Entering focus stops the blinking loop and leaves the button steady in its hovered look.
         gasHotCoroutine = StartCoroutine(SetGasHotHighLightTask(false));
+        DisPlayObj(false, _enterGasNoSelect);
     }
 
     private void OnEnterGasExit()
@@ -159,8 +159,8 @@ public class NormalRun : BaseWindow
     {
         DisPlayObj(false, _enterWaterClickHint);
         DisPlayObj(true, _enterWaterSelect);
-        DisPlayObj(false, _enterWaterNoSelect);
         waterHotCoroutine = StartCoroutine(SetWaterHotHighLightTask(false));
+        DisPlayObj(false, _enterWaterNoSelect);
     }
 
     private void OnEnterWaterExit()
