@@ -2,9 +2,9 @@ using UnityEngine;
 using Xunit;
 
 // The engine stand-in keeps its state in statics, so all the tests stay in this one class and run one at a time.
-public class JobTests
+public class NormalRunTests
 {
-    public JobTests() => Host.Load();
+    public NormalRunTests() => Host.Load();
 
     static bool Shown(string name) => Host.Find(name).gameObject.activeSelf;
     static string State(string animator) => Host.Find(animator).GetComponent<Animator>().PlayedState;
